@@ -1,0 +1,6 @@
+using UnityEngine;
+using System.Collections;
+
+public class AdsManager : SingeltonBase<AdsManager> {
+    public bool isLevelStart;
+}
