@@ -568,6 +568,8 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnhazardOn.SetActive(WheelControllerGenericNew.curStatus.isHazard);
         btnhazardOff.SetActive(!WheelControllerGenericNew.curStatus.isHazard);
         target.GetComponent<EVP.VehicleVisuals>().SetHazardIndicators(WheelControllerGenericNew.curStatus.isHazard);
+        if (WheelControllerGenericNew.curStatus.isHazard)
+            StartCoroutine(hazardson());
     }
     #endregion
     
@@ -633,6 +635,10 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnleftIndiOn.SetActive(leftindi);
         btnleftIndiOff.SetActive(!leftindi);
         target.GetComponent<EVP.VehicleVisuals>().SetLeftIndicator(leftindi);
+        if (leftindi) {
+            StartCoroutine(indiLefton());
+            StartCoroutine(leftIndiOn());
+        }
     }
     #endregion
 
@@ -659,6 +665,10 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnrightIndiOn.SetActive(rightindi);
         btnrightIndiOff.SetActive(!rightindi);
         target.GetComponent<EVP.VehicleVisuals>().SetRightIndicator(rightindi);
+        if (rightindi) {
+            StartCoroutine(indirighton());
+            StartCoroutine(rightIndiOn());
+        }
     }
     #endregion
 
