@@ -65,7 +65,8 @@ public static class Level {
         hud.msgPanel.gameObject.AddComponent<TweenPosition>();
         hud.cashObj.AddComponent<UILabel>();
 
-        // What the HUD only ever shows starts hidden.
+        // What the HUD only ever shows starts hidden, and what it only ever plays starts still.
+        hud.tweener.enabled = hud.msgPanel.GetComponent<TweenScale>().enabled = hud.msgPanel.GetComponent<TweenPosition>().enabled = false;
         foreach (var hidden in new[] { hud.TutorialContainer.gameObject, hud.N_Hit, hud.N_Miss, hud.lv1Shout, hud.cashObj }.Concat(hud.TutorialLabels.Skip(1).Select(l => l.gameObject)))
             hidden.SetActive(false);
 
