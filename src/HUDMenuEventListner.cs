@@ -251,6 +251,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     #region NormalCam
 
     public void NormalCam() {
+        Top.SetActive(true);
         Left.SetActive(true);
         Bottom.SetActive(true);
         Right.SetActive(true);
@@ -405,9 +406,9 @@ public class HUDMenuEventListner : MonoBehaviour {
         if (RacePressed)
             time += Time.deltaTime;
 
-        // Shows whole minutes, then seconds as float modulo 60; e.g. time 125.4 gives "2 : 05",
+        // Shows whole minutes, then whole seconds modulo 60; e.g. time 125.4 gives "2 : 05",
         // with the seconds formatted to two digits.
-        timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), (time % 60));
+        timerLabel.text = string.Format("{0:0} : {1:00}", Mathf.Floor(time / 60), Mathf.Floor(time % 60));
 
         // This only for Steering Button control
         if (UserPrefs.accelerometerFactor == 2) {
@@ -476,6 +477,9 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region LateUpdate
     void LateUpdate() {
+        if (target == null) {
+            return;
+        }
         // Speed is shown as a positive whole number either way; e.g. speed -5 with multiplier 2.6
         // gives "13".
         if (target.speed > 0)

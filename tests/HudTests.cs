@@ -110,7 +110,7 @@ public class HudTests {
         Assert.Equal(((int)(car.speed * 2.6f)).ToString(), hud.speedLabel.text);
         Assert.Equal(((int)car.GetComponent<EVP.VehicleVisuals>().getRPM()).ToString(), hud.rpmLabel.text);
         Assert.Equal(car.GetComponent<EVP.VehicleAudio>().simulatedGear.ToString(), hud.gearLabel.text);
-        Assert.Equal("0 : 02", hud.timerLabel.text);
+        Assert.Equal("0 : 01", hud.timerLabel.text);
         hud.onReleaseAccelerateForward();
         hud.onPressBrake(true);
         PlayerLoop.Run(2f);
@@ -329,6 +329,7 @@ public class HudTests {
         Assert.True(hud.cashObj.activeSelf);
         Assert.Equal("+50$", hud.cashObj.GetComponent<UILabel>().text);
         hud.NormalCam();
+        Assert.True(hud.Top.activeSelf);
         Assert.True(hud.Left.activeSelf);
         Assert.True(hud.BL.activeSelf);
         Assert.False(hud.cashObj.activeSelf);
