@@ -423,7 +423,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         }
         // This only for Slider Steering Control
         if (UserPrefs.accelerometerFactor == 1) {
-            if ((Input.acceleration.x * 2 < -0.4f || Input.acceleration.x * 2 > 0.4f)) {
+            if (Input.acceleration.x * 2 < -0.4f || Input.acceleration.x * 2 > 0.4f) {
                 steerPressedTime = Input.acceleration.x * 1.5F;
             }
             else
@@ -441,14 +441,14 @@ public class HUDMenuEventListner : MonoBehaviour {
         }
         // Apply engine force for moving
         if (isAccel) {
-            accelPressedTime = factor + accelPressedTime;
+            accelPressedTime += factor;
             reversePressedTime = 0;
 
             target.throttleInput = accelPressedTime;
             target.brakeInput = -accelPressedTime;
         }
         else if (isReverse) {
-            reversePressedTime = factor + reversePressedTime;
+            reversePressedTime += factor;
             accelPressedTime = 0;
 
             target.throttleInput = -reversePressedTime;
@@ -588,7 +588,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         if (lightsposition > lights.Length)
             lightsposition = 1;
         lights[lightsposition - 1].SetActive(true);
-        target.GetComponent<EVP.VehicleVisuals>().EnableHeadLights(lightsposition > 1 ? true : false, lightsposition);
+        target.GetComponent<EVP.VehicleVisuals>().EnableHeadLights(lightsposition > 1, lightsposition);
     }
     #endregion
     
@@ -856,7 +856,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
                 // Only the first three hints have a matching highlight object.
                 if ((currentTutorialLabelNo - 1) < 3 && TutorialObjz[currentTutorialLabelNo - 1])
-                    TutorialObjz[currentTutorialLabelNo - 1].gameObject.SetActive(true);
+                    TutorialObjz[currentTutorialLabelNo - 1].SetActive(true);
 
                 TutorialLabels[currentTutorialLabelNo - 1].gameObject.SetActive(false);
             }
@@ -961,7 +961,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     /// Fades the message panel from 1 to 0 over 2 s after a 2 s delay, through updateLabelAlpha.
     /// </summary>
     public void HideLabel() {
-        iTween.ValueTo(this.msgPanel.gameObject, iTween.Hash("from", (1), "to", (0), "delay", 2, "time", 2, "onupdate", "updateLabelAlpha", "easeType", "easeOutCubic", "OnFinished", "destroyobject", "onupdatetarget", gameObject));
+        iTween.ValueTo(this.msgPanel.gameObject, iTween.Hash("from", 1, "to", 0, "delay", 2, "time", 2, "onupdate", "updateLabelAlpha", "easeType", "easeOutCubic", "OnFinished", "destroyobject", "onupdatetarget", gameObject));
     }
 
     /// <summary>
@@ -983,7 +983,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     /// fully transparent.
     /// </summary>
     void ini_Status() {
-        org = new Vector3(msgPanel.transform.localPosition.x, msgPanel.transform.localPosition.y, msgPanel.transform.localPosition.z);
+        org = msgPanel.transform.localPosition;
         leftindi = rightindi = false;
         if (!msgPanel.gameObject.activeSelf) {
             msgPanel.gameObject.SetActive(true);

@@ -59,7 +59,6 @@ namespace UnityEngine {
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy { get { return activeSelf; } }
         public Transform transform { get; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject(string name) {
             this.name = name;
