@@ -125,7 +125,7 @@ public static class Level {
             }
             Console.WriteLine();
         }
-        Console.WriteLine("state=" + SingeltonBase<GameManager>.Instance.GetCurrentGameState() + " timeScale=" + Time.timeScale);
+        Console.WriteLine("state=" + GameManager.Instance.GetCurrentGameState() + " timeScale=" + Time.timeScale);
     }
 }
 

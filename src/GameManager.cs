@@ -14,9 +14,9 @@ public class GameManager : SingeltonBase<GameManager> {
 
     public void ChangeState(SoundState sound) {
         if (sound == SoundState.VEHICLESTARTSOUND)
-            SingeltonBase<SoundManager>.Instance.VehicleStart();
+            SoundManager.Instance.VehicleStart();
         else
-            SingeltonBase<SoundManager>.Instance.ButtonClick();
+            SoundManager.Instance.ButtonClick();
     }
 
     public void ChangeState(SoundState sound, GameState state) {

@@ -310,15 +310,15 @@ public class HUDMenuEventListner : MonoBehaviour {
             lv8_.SetActive(true);
         }
 
-        SingeltonBase<AdsManager>.Instance.isLevelStart = true;
+        AdsManager.Instance.isLevelStart = true;
 
-        SingeltonBase<GameManager>.Instance.CPShown = false;
+        GameManager.Instance.CPShown = false;
 
         RacePressed = false;
 
         blinkSO = false;
 
-        SingeltonBase<GAManager>.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "LevelStart", "Episode" + UserPrefs.currentEpisode, "Level" + UserPrefs.currentLevel);
+        GAManager.Instance.LogProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Start, "LevelStart", "Episode" + UserPrefs.currentEpisode, "Level" + UserPrefs.currentLevel);
 
         // Control flags are static, so they are cleared here or they would carry over from the
         // previous scene.
@@ -329,7 +329,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
         rpmSprite.fillAmount = 0;
 
-        SingeltonBase<SubMenusManager>.Instance.SetHud(gameObject);
+        SubMenusManager.Instance.SetHud(gameObject);
 
         changecontrols();
 
@@ -498,14 +498,14 @@ public class HUDMenuEventListner : MonoBehaviour {
         // The map is hidden and audio muted once when leaving gameplay for pause or end screens;
         // the activeInHierarchy checks stop this repeating every frame. It returns only in
         // GAMEPLAY and never while the tutorial is open.
-        if ((SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.PAUSED ||
-            SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.RATEUS ||
-            SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.LEVELENJOY ||
-            SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.LEVELCOMPLETE) && Map.activeInHierarchy) {
+        if ((GameManager.Instance.GetCurrentGameState() == GameManager.GameState.PAUSED ||
+            GameManager.Instance.GetCurrentGameState() == GameManager.GameState.RATEUS ||
+            GameManager.Instance.GetCurrentGameState() == GameManager.GameState.LEVELENJOY ||
+            GameManager.Instance.GetCurrentGameState() == GameManager.GameState.LEVELCOMPLETE) && Map.activeInHierarchy) {
             Map.SetActive(false);
             if (target)
                 target.GetComponent<EVP.VehicleAudio>().MuteSound(true);
-        } else if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() == GameManager.GameState.GAMEPLAY && !Map.activeInHierarchy && !istut) {
+        } else if (GameManager.Instance.GetCurrentGameState() == GameManager.GameState.GAMEPLAY && !Map.activeInHierarchy && !istut) {
             Map.SetActive(true);
             if (target)
                 target.GetComponent<EVP.VehicleAudio>().MuteSound(false);
@@ -529,7 +529,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnengineOn.SetActive(WheelControllerGenericNew.curStatus.engine);
         if (WheelControllerGenericNew.curStatus.engine)
         {
-            SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.VEHICLESTARTSOUND);
+            GameManager.Instance.ChangeState(GameManager.SoundState.VEHICLESTARTSOUND);
         }
 
         // Turning the engine off holds the brake and switches the wipers off; turning it on
@@ -552,7 +552,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     
     #region horn
     public void onClickHorn() {
-        SingeltonBase<SoundManager>.Instance.CarHorn();
+        SoundManager.Instance.CarHorn();
     }
     #endregion
 
@@ -562,7 +562,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         btnwiperOn.SetActive(WheelControllerGenericNew.curStatus.isWiper);
         btnwiperOff.SetActive(!WheelControllerGenericNew.curStatus.isWiper);
         target.GetComponent<EVP.VehicleVisuals>().EnableWipers(WheelControllerGenericNew.curStatus.isWiper);
-        SingeltonBase<SoundManager>.Instance.Wiper();
+        SoundManager.Instance.Wiper();
     }
     #endregion
 
@@ -681,20 +681,20 @@ public class HUDMenuEventListner : MonoBehaviour {
     /// Pausing stops time entirely and mutes the car; the game manager handles the state change.
     /// </summary>
     public void onClickPauseButton() {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
 
         if (target)
             target.GetComponent<EVP.VehicleAudio>().MuteSound(true);
 
         Time.timeScale = 0;
-        SingeltonBase<GameManager>.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.PAUSED);
+        GameManager.Instance.ChangeState(GameManager.SoundState.BUTTONCLICKSOUND, GameManager.GameState.PAUSED);
     }
     #endregion
 
     #region Camera
     public void onClickCameraButton() {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
 
         vm.cameraController.NextCameraMode();
@@ -709,7 +709,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     public void onPressAccelerateForward(bool isDown) {
         RacePressed = true;
 
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
 
         if (WheelControllerGenericNew.curStatus.engine) {
@@ -742,7 +742,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region Brake
     public void onPressBrake(bool isDown) {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
         isBrakePressed = true;
         accelPressedTime = 0;
@@ -754,7 +754,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region Gear
     public void onClickFwdDrive() {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
 
         isBackDrive = false;
@@ -763,7 +763,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     }
 
     public void onClickRwdDrive() {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
 
         RwdDrive.spriteName = "R-on";
@@ -774,7 +774,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region Steerng Left
     public void onPressTurnLeft(bool isDown) {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
         isLeft = true;
         WheelControllerGenericNew.curStatus.turn = -1;
@@ -789,7 +789,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region Steerng Right
     public void onPressTurnRight(bool isDown) {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
         isRight = true;
         WheelControllerGenericNew.curStatus.turn = 1;
@@ -814,7 +814,7 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     #region Respawn
     public void onPressRespawn(bool isDown) {
-        if (SingeltonBase<GameManager>.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
+        if (GameManager.Instance.GetCurrentGameState() != GameManager.GameState.GAMEPLAY)
             return;
         target.gameObject.GetComponent<WheelControllerGenericNew>().Respawn();
     }

@@ -12,9 +12,9 @@ public class HudTests {
         return Level.Load();
     }
 
-    static GameManager.GameState State { get { return SingeltonBase<GameManager>.Instance.GetCurrentGameState(); } }
+    static GameManager.GameState State { get { return GameManager.Instance.GetCurrentGameState(); } }
     static WheelControllerGenericNew.Status Status { get { return WheelControllerGenericNew.curStatus; } }
-    static string Played { get { return SingeltonBase<SoundManager>.Instance.audioSource.lastPlayed.name; } }
+    static string Played { get { return SoundManager.Instance.audioSource.lastPlayed.name; } }
 
     static void Drive(HUDMenuEventListner hud, float seconds) {
         hud.onClickEngine();
