@@ -36,7 +36,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     bool isTutorialPresent;
     bool isBackDrive;
     bool soundChanged;
-    bool on, lefton, righton, invalidindi, blinkSO;
+    bool hazardon, lefton, righton, invalidindi, blinkSO;
     private int lightsposition = 1;
     private int gearposition = 1;
 
@@ -126,19 +126,19 @@ public class HUDMenuEventListner : MonoBehaviour {
     // Shout methods
     public void OnHit() {
         N_Hit.SetActive(true);
-        StartCoroutine(hideMiss());
+        StartCoroutine(hideHitMiss());
     }
 
     public void OnMiss() {
         N_Miss.SetActive(true);
-        StartCoroutine(hideMiss());
+        StartCoroutine(hideHitMiss());
     }
 
     /// <summary>
     /// Shared by both hit and miss shouts, so whichever fires later still clears both after half a
     /// second.
     /// </summary>
-    IEnumerator hideMiss() {
+    IEnumerator hideHitMiss() {
         yield return new WaitForSeconds(0.5f);
         N_Miss.SetActive(false);
         N_Hit.SetActive(false);
@@ -199,11 +199,11 @@ public class HUDMenuEventListner : MonoBehaviour {
 
     public void lv1SHOUTOUT() {
         lv1Shout.SetActive(true);
-        StartCoroutine(deactiVSo1());
+        StartCoroutine(hideLv1Shout());
     }
 
     //Hide the level 1 ShoutOut after a delay
-    IEnumerator deactiVSo1() {
+    IEnumerator hideLv1Shout() {
         yield return new WaitForSeconds(5f);
         lv1Shout.SetActive(false);
     }
@@ -417,11 +417,11 @@ public class HUDMenuEventListner : MonoBehaviour {
             else if (isRight)
                 steerPressedTime += factor;
         }
-        // This only for Accelerometer Control
+        // This only for Steering Wheel Control
         if (UserPrefs.accelerometerFactor == 0) {
             steerPressedTime = steeringWheel.GetInput();
         }
-        // This only for Slider Steering Control
+        // This only for Accelerometer Control
         if (UserPrefs.accelerometerFactor == 1) {
             if (Input.acceleration.x * 2 < -0.4f || Input.acceleration.x * 2 > 0.4f) {
                 steerPressedTime = Input.acceleration.x * 1.5F;
@@ -641,7 +641,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         target.GetComponent<EVP.VehicleVisuals>().SetLeftIndicator(leftindi);
         if (leftindi) {
             StartCoroutine(indiLefton());
-            StartCoroutine(leftIndiOn());
+            StartCoroutine(leftIndi_check());
         }
     }
     #endregion
@@ -671,7 +671,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         target.GetComponent<EVP.VehicleVisuals>().SetRightIndicator(rightindi);
         if (rightindi) {
             StartCoroutine(indirighton());
-            StartCoroutine(rightIndiOn());
+            StartCoroutine(rightIndi_check());
         }
     }
     #endregion
@@ -874,9 +874,9 @@ public class HUDMenuEventListner : MonoBehaviour {
     IEnumerator hazardson() {
         yield return new WaitForSeconds(1.0f);
         if (WheelControllerGenericNew.curStatus.isHazard) {
-            on = !on;
-            btnhazardOn.SetActive(on);
-            btnhazardOff.SetActive(!on);
+            hazardon = !hazardon;
+            btnhazardOn.SetActive(hazardon);
+            btnhazardOff.SetActive(!hazardon);
             StartCoroutine(hazardson());
         }
     }
@@ -923,7 +923,7 @@ public class HUDMenuEventListner : MonoBehaviour {
     }
 
     //Check Invalid right Indi usage
-    IEnumerator rightIndiOn() {
+    IEnumerator rightIndi_check() {
         yield return new WaitForSeconds(3f);
         if (WheelControllerGenericNew.curStatus.turn != 1 && rightindi) {
             onClickRightIndi();
@@ -931,7 +931,7 @@ public class HUDMenuEventListner : MonoBehaviour {
         }
     }
     //Check Invalid left Indi usage
-    IEnumerator leftIndiOn() {
+    IEnumerator leftIndi_check() {
         yield return new WaitForSeconds(3f);
         if (WheelControllerGenericNew.curStatus.turn != -1 && leftindi) {
             onClickLeftIndi();
